@@ -179,9 +179,7 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                 HyperLink lbtSelect = row.FindControl("hlkSelect") as HyperLink;
                 if (lbtSelect != null)
                 {
-                    // The lazy ".+?" matches only one character after "=", so an index of 10 or
-                    // more leaves trailing digits behind after the replace.
-                    Regex reg = new Regex(@"selectedIndex=.+?");
+                    Regex reg = new Regex(@"selectedIndex=\d+");
                     if (reg.IsMatch(sRawUrl))
                     {
                         //若有找到"...selectedIndex=x"，則把它替換掉
@@ -199,11 +197,11 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                     // On the first page any pageIndex in the link is forced back to 0.
                     if (this.PageBar.PageIndex == 0)
                     {
-                        Regex reg2 = new Regex(@"pageIndex=.+?");
+                        Regex reg2 = new Regex(@"pageIndex=\d+");
                         if (reg2.IsMatch(url))
                             url = reg2.Replace(url, "pageIndex=0");
                     }
-                    lbtSelect.NavigateUrl = Server.HtmlEncode(url);
+                    lbtSelect.NavigateUrl = url;
                 }
                 // lbtSelect is used here without a null check.
                 if (this.PageBar.SelectedIndex == row.RowIndex)
