@@ -6,7 +6,7 @@
     <title>估列高估沖銷</title>
     <link href="../node_modules/@progress/kendo-theme-default/dist/all.css" rel="stylesheet" />
     <script src="../node_modules/jquery/dist/jquery.min.js"></script>
-    <script src="../node_modules/kendo-ui-core/js/kendo.ui.core.js"></script>
+    <script src="../node_modules/kendo-ui-core/umd/kendo.ui.core.min.js"></script>
     <script src="../Scripts/MyLibraryJs.js"></script>
     <style>
         body { font-family: sans-serif; font-size: 14px; }
