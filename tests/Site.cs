@@ -102,8 +102,11 @@ namespace tsbEstimateOverAgainstT.Tests
                 else if (a["type"] == "checkbox" && a.ContainsKey("checked"))
                     form[a["name"]] = "on";
             }
-            foreach (Match m in Regex.Matches(Html, "<select name=\"(\\w+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-                form[m.Groups[1].Value] = Regex.Match(m.Groups[2].Value, "selected=\"selected\" value=\"([^\"]*)\"").Groups[1].Value;
+            foreach (Match m in Regex.Matches(Html, "<select name=\"(\\w+)\"([^>]*)>(.*?)</select>", RegexOptions.Singleline))
+            {
+                if (!m.Groups[2].Value.Contains("disabled"))
+                    form[m.Groups[1].Value] = Regex.Match(m.Groups[3].Value, "selected=\"selected\" value=\"([^\"]*)\"").Groups[1].Value;
+            }
             foreach (string field in fields)
             {
                 string[] f = field.Split(new[] { '=' }, 2);
