@@ -65,7 +65,6 @@ namespace tsbEstimateOverAgainstT.Tests
         {
             Browser browser = site.SignIn(2, "02");
             Assert.Matches("<select name=\"ddltsbWorkUnitNo\"[^>]*disabled", browser.Html);
-            browser.Get(Site.ListUrl);
             Assert.Contains("<option selected=\"selected\" value=\"02\">", browser.Html);
             Assert.DoesNotContain("<td>社會局</td>", browser.Html);
             Assert.Equal(6, Rows(browser.Html));

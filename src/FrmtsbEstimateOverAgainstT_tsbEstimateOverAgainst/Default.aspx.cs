@@ -114,13 +114,13 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                             txttsbEstimateDate.Text = DBConvert.ToRocDate(DateTime.Now.Date, "yyyy/MM/dd");
                         else
                             txttsbEstimateDate.Text = DefYear + "/12/31";
-                        if (Mod != "2" && IsPostBack == false)
-                        {
-                            ddltsbWorkUnitNo.DataBind();
-                            // Throws if the session holds no unit number.
-                            ddltsbWorkUnitNo.SelectedValue = Session["default_UnitNo"].ToString();
-                        }
                         this.SearchValue.Clear();
+                    }
+                    if (Mod != "2" && IsPostBack == false)
+                    {
+                        ddltsbWorkUnitNo.DataBind();
+                        // Throws if the session holds no unit number.
+                        ddltsbWorkUnitNo.SelectedValue = Session["default_UnitNo"].ToString();
                     }
                 }
             }
