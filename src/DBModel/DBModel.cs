@@ -20,12 +20,11 @@ namespace DBModel
         public short tsbEstimateNo { get; set; }
     }
 
-    /// <summary>An estimate payable: type "0" mid-year, "1" year-end.</summary>
+    /// <summary>The type ("0" mid-year, "1" year-end), payee and budget of an estimate, which its write-off copies.</summary>
     [Serializable]
-    public class tsbEstimate : tsbEstimateKey
+    public class tsbEstimateBudget : tsbEstimateKey
     {
         public string tsbEstimateType { get; set; }
-        public int tsbEstimateMoney { get; set; }
         public short? tsbBgtYear { get; set; }
         public short? tsbBgtMonth { get; set; }
         public string tsbPayeeNo { get; set; }
@@ -39,22 +38,17 @@ namespace DBModel
         public string tsbBgtDepCode { get; set; }
     }
 
+    /// <summary>An estimate payable.</summary>
+    [Serializable]
+    public class tsbEstimate : tsbEstimateBudget
+    {
+        public int tsbEstimateMoney { get; set; }
+    }
+
     /// <summary>The write-off of an over-estimate, one per estimate.</summary>
     [Serializable]
-    public class tsbEstimateOverAgainst : tsbEstimateKey
+    public class tsbEstimateOverAgainst : tsbEstimateBudget
     {
-        public string tsbEstimateType { get; set; }
-        public short? tsbBgtYear { get; set; }
-        public short? tsbBgtMonth { get; set; }
-        public string tsbPayeeNo { get; set; }
-        public string tsbPayeeName { get; set; }
-        public string tsbPlanCode { get; set; }
-        public short? tsbOutlayYear { get; set; }
-        public string tsbOutlayCode { get; set; }
-        public string tsbBgtSourceCode { get; set; }
-        public string tsbAccKind { get; set; }
-        public string tsbBizCode { get; set; }
-        public string tsbBgtDepCode { get; set; }
         public DateTime? tsbEstiOverAgainstDate { get; set; }
         public int tsbEstiOverAgainstMoney { get; set; }
         public string tsbPassFlag { get; set; }
