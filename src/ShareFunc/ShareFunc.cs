@@ -44,7 +44,10 @@ namespace ShareFunc
                 if (c is TextBox)
                     ((TextBox)c).Text = value;
                 else if (c is DropDownList)
-                    ((DropDownList)c).SelectedIndex = ((DropDownList)c).Items.IndexOf(((DropDownList)c).Items.FindByValue(value));
+                {
+                    ListItemCollection items = ((DropDownList)c).Items;
+                    ((DropDownList)c).SelectedIndex = items.IndexOf(items.FindByValue(value));
+                }
             }
         }
 
