@@ -29,7 +29,7 @@ namespace tsbEstimateOverAgainstT.Tests
             Assert.Equal(2, Rows(browser.Html));
 
             // Estimates dated on or before 115/06/15 of decisions whose name contains 補助: A115004 and A115005.
-            browser.Get(Site.ListUrl + "&pageIndex=11");
+            browser.Get(Site.ListUrl + "&pageIndex=11&selectedIndex=12");
             browser.Post("btnSearch", "txttsbEstimateDate=115/06/15", "txttsbTrustSubsidyName=補助");
             Assert.Equal(2, Rows(browser.Html));
             Assert.Contains("ItemsCount=\"2\"", browser.Html);
@@ -67,6 +67,8 @@ namespace tsbEstimateOverAgainstT.Tests
             Assert.Matches("<select name=\"ddltsbWorkUnitNo\"[^>]*disabled", browser.Html);
             Assert.Contains("<option selected=\"selected\" value=\"02\">", browser.Html);
             Assert.DoesNotContain("<td>社會局</td>", browser.Html);
+            // The first entry of a session sets the estimate date too.
+            Assert.Matches("value=\"115/\\d\\d/\\d\\d\" name=\"txttsbEstimateDate\"", browser.Html);
             Assert.Equal(6, Rows(browser.Html));
 
             browser = site.SignIn(1, "01");

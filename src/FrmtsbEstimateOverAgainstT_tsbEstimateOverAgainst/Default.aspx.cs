@@ -103,9 +103,9 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                 }
                 else
                 {
-                    // A fresh entry with leftover search values on the first page resets the
-                    // estimate date and clears the saved search.
-                    if (this.SearchValue != null && this.SearchValue.Count > 0 && this.PageBar.PageIndex == 0)
+                    // A fresh entry on the first page sets the estimate date and clears any saved
+                    // search, the first entry of a session too.
+                    if (this.PageBar.PageIndex == 0)
                     {
                         // DefYear is a ROC year, and adding 1911 gives the Gregorian year. In the
                         // current year today's date is used; for another year the date is 12/31 of
