@@ -275,8 +275,6 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                             {
                                 dao.Del(OverAgainst);
                                 dao.Save();
-                                // dao is disposed here, yet row 02 may still call it afterwards.
-                                dao.Dispose();
                             }
                         }
                     }
