@@ -51,12 +51,12 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
         {
 
             //檢查登入權限
-            string mgsMenuId = Request.QueryString["MenuID"];
+            string menuId = Request.QueryString["MenuID"];
             short userSysNo = DBConvert.ToShort(Session["default_UserSysNo"], 0);
 
             using (sysMenuBaseDAO dao = new sysMenuBaseDAO())
             {
-                Mod = dao.checkMenu(mgsMenuId, userSysNo);
+                Mod = dao.checkMenu(menuId, userSysNo);
             }
 
             // An empty mode means the menu check found no access for this user; Response.End stops
@@ -68,7 +68,7 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
             }
 
             //隱藏欄位來存放 MenuID
-            hdfMenuID.Value = mgsMenuId;
+            hdfMenuID.Value = menuId;
 
             if (PageSetting == null)
             {

@@ -96,12 +96,12 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            string mgsMenuId = Request.QueryString["MenuID"];
+            string menuId = Request.QueryString["MenuID"];
             short userSysNo = DBConvert.ToShort(Session["default_UserSysNo"], 0);
 
             using (sysMenuBaseDAO dao = new sysMenuBaseDAO())
             {
-                Mod = dao.checkMenu(mgsMenuId, userSysNo);
+                Mod = dao.checkMenu(menuId, userSysNo);
             }
 
             if (string.IsNullOrWhiteSpace(Mod))
