@@ -162,7 +162,6 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
 
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            GridView gv = (GridView)sender;
             GridViewRow row = e.Row;
             #region List
             var dataItem = row.DataItem as tsbEstimateOverAgainstDAO.tsbEstimateOverAgainstView;
@@ -176,8 +175,8 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                 string sRawUrl = Server.HtmlDecode(Server.UrlDecode(Request.RawUrl));
                 String url = "";
 
-                HyperLink lbtSelect = row.FindControl("hlkSelect") as HyperLink;
-                if (lbtSelect != null)
+                HyperLink hlkSelect = row.FindControl("hlkSelect") as HyperLink;
+                if (hlkSelect != null)
                 {
                     Regex reg = new Regex(@"selectedIndex=\d+");
                     if (reg.IsMatch(sRawUrl))
@@ -201,11 +200,11 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                         if (reg2.IsMatch(url))
                             url = reg2.Replace(url, "pageIndex=0");
                     }
-                    lbtSelect.NavigateUrl = url;
+                    hlkSelect.NavigateUrl = url;
                 }
-                // lbtSelect is used here without a null check.
+                // hlkSelect is used here without a null check.
                 if (this.PageBar.SelectedIndex == row.RowIndex)
-                    lbtSelect.Text = "V";
+                    hlkSelect.Text = "V";
 
                 Label lbltsbPayMoney = row.FindControl("lbltsbPayMoney") as Label;
                 // Paid amount is looked up per row, one database call for each row shown.
@@ -227,10 +226,10 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                 {
                     case 1:
                         {
-                            string tbsType = views[0].tsbEstimateType == "0" ? "中" : "終";
-                            lbltsbEstimateMoney.Text = tbsType + "：" + DBConvert.ToMoney(views[0].tsbEstimateMoney);
-                            lbltsbEstiOverAgainstMoney.Text = tbsType + "：" + DBConvert.ToMoney(views[0].tsbEstiOverAgainstMoney);
-                            lbltsbPassFlag.Text = tbsType + "：" + (views[0].tsbPassFlag == "1" ? "Ｏ" : "Ｘ");
+                            string typeLabel = views[0].tsbEstimateType == "0" ? "中" : "終";
+                            lbltsbEstimateMoney.Text = typeLabel + "：" + DBConvert.ToMoney(views[0].tsbEstimateMoney);
+                            lbltsbEstiOverAgainstMoney.Text = typeLabel + "：" + DBConvert.ToMoney(views[0].tsbEstiOverAgainstMoney);
+                            lbltsbPassFlag.Text = typeLabel + "：" + (views[0].tsbPassFlag == "1" ? "Ｏ" : "Ｘ");
                             break;
                         }
                     case 2:
@@ -246,9 +245,9 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                 }
 
                 // The five key parts joined with "_" become the row tooltip.
-                string Do_tsbPayType = dataItem.tsbYear + "_" + dataItem.tsbApplyNo + "_" +
+                string rowKey = dataItem.tsbYear + "_" + dataItem.tsbApplyNo + "_" +
                     dataItem.tsbApplySeq + "_" + dataItem.tsbDecideNo + "_" + dataItem.tsbDecideSeq;
-                WebControlExt.SetControlToolTip(row, Do_tsbPayType.ToString());
+                WebControlExt.SetControlToolTip(row, rowKey);
             }
             #endregion
         }
