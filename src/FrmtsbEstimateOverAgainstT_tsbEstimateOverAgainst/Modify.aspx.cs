@@ -153,7 +153,7 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                             txttsbEstiOverAgainstMoney01.Text = DBConvert.ToMoney(data01.tsbEstiOverAgainstMoney);
                             // Any flag other than "0" counts as approved.
                             labtsbPassFlag01.Text = data01.tsbPassFlag == "0" ? "Ｘ" : "Ｏ";
-                            chkNo01.Checked = (data01.tsbPassFlag == "0" ? false : true);
+                            chkNo01.Checked = data01.tsbPassFlag != "0";
 
                         }
                     }
@@ -175,7 +175,7 @@ namespace tsbEstimateOverAgainstT.Web.FrmtsbEstimateOverAgainstT_tsbEstimateOver
                         {
                             txttsbEstiOverAgainstMoney02.Text = DBConvert.ToMoney(data02.tsbEstiOverAgainstMoney);
                             labtsbPassFlag02.Text = data02.tsbPassFlag == "0" ? "Ｘ" : "Ｏ";
-                            chkNo02.Checked = (data02.tsbPassFlag == "0" ? false : true);
+                            chkNo02.Checked = data02.tsbPassFlag != "0";
 
                         }                        
                     }
