@@ -17,6 +17,8 @@ namespace tsbEstimateOverAgainstT.Tests
         {
             Browser browser = site.SignIn(3, "01");
             Assert.Contains("您沒有權限進入此單元。", browser.Html);
+            // The alert comes before any markup, so only the header tells a browser its encoding.
+            Assert.Contains("charset=utf-8", browser.ContentType);
             Assert.DoesNotContain("GridView1", browser.Html);
             browser.Get("FrmtsbEstimateOverAgainstT_tsbEstimateOverAgainst/Modify.aspx?MenuID=M01&FormStatus=Update");
             Assert.Contains("您沒有權限進入此單元。", browser.Html);

@@ -74,6 +74,7 @@ namespace tsbEstimateOverAgainstT.Tests
         private readonly HttpClient http;
         public string Url;
         public string Html;
+        public string ContentType;
 
         public Browser(string baseUrl)
         {
@@ -83,7 +84,9 @@ namespace tsbEstimateOverAgainstT.Tests
         public string Get(string url)
         {
             Url = url;
-            return Html = http.GetStringAsync(url).Result;
+            HttpContent content = http.GetAsync(url).Result.EnsureSuccessStatusCode().Content;
+            ContentType = content.Headers.ContentType.ToString();
+            return Html = content.ReadAsStringAsync().Result;
         }
 
         /// <summary>
