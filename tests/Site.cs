@@ -84,9 +84,7 @@ namespace tsbEstimateOverAgainstT.Tests
         public string Get(string url)
         {
             Url = url;
-            HttpContent content = http.GetAsync(url).Result.EnsureSuccessStatusCode().Content;
-            ContentType = content.Headers.ContentType.ToString();
-            return Html = content.ReadAsStringAsync().Result;
+            return Read(http.GetAsync(url).Result);
         }
 
         /// <summary>
@@ -119,8 +117,14 @@ namespace tsbEstimateOverAgainstT.Tests
                     form[f[0]] = f[1];
             }
             form[button] = "x";
-            HttpResponseMessage response = http.PostAsync(Url, new FormUrlEncodedContent(form)).Result;
-            return Html = response.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+            return Read(http.PostAsync(Url, new FormUrlEncodedContent(form)).Result);
+        }
+
+        private string Read(HttpResponseMessage response)
+        {
+            HttpContent content = response.EnsureSuccessStatusCode().Content;
+            ContentType = content.Headers.ContentType.ToString();
+            return Html = content.ReadAsStringAsync().Result;
         }
     }
 }
